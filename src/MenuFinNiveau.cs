@@ -32,7 +32,7 @@ public class MenuFinNiveau : MonoBehaviour
     {
         Cursor.visible = true;
 
-        temps.text = "1234";
+        temps.text = string.Format("{0:00.00}", Time.timeSinceLevelLoad);
         Time.timeScale = 0.0f;
     }
 

@@ -49,7 +49,7 @@ public class MenuPause : MonoBehaviour
     {
         Cursor.visible = true;
 
-        temps.text = "1234";
+        temps.text = string.Format("{0:00.00}", Time.timeSinceLevelLoad);
         Time.timeScale = 0.0f;
     }
 
