@@ -187,7 +187,6 @@ namespace UnityEngine
 
         public static string path
         {
-            get => s_Path;
             set
             {
                 s_Path = value;
