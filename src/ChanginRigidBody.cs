@@ -185,11 +185,13 @@ public class ChanginRigidBody : MonoBehaviour
         {
             Debug.Log(" -----> PAS InitierRotationPlan isChangingPlane "+ isChangingPlane.ToString() + " isGrounded : "+ isGrounded.ToString()+ " p_needGround : "+ p_needGround.ToString());
             Debug.Log(" -----> PAS InitierRotationPlan  " + (isChangingPlane || (!isGrounded && p_needGround)).ToString()  + "(!isGrounded && p_needGround) " + (!isGrounded && p_needGround).ToString());
+            m_WantedRotation = m_NewRotation.eulerAngles;
             return;
         }
         Debug.Log(" ----->  InitierRotationPlan isChangingPlane " + isChangingPlane.ToString() + " isGrounded : " + isGrounded.ToString() + " p_needGround : " + p_needGround.ToString());
         isChangingPlane = true;
         m_NewRotation = p_NewRotation * transform.rotation;
+        m_WantedRotation = m_NewRotation.eulerAngles;
         changingPlaneRotation = transform.rotation;
         nbStepChangingPlane = 0;
     }

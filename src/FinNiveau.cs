@@ -28,16 +28,16 @@ public class FinNiveau : MonoBehaviour
 
     public void NextLvl()
     {
-        //pas de prochain lvl donc recommence la scene actuelle
+        //prochain lvl, modulo : apres le dernier recommence au premier
         Debug.Log("NextLvl");
-        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene((SceneManager.GetActiveScene().buildIndex + 1) % nb_scene);
     }
 
     public void Retry()
     {
         Debug.Log("Retry");
-        //on recharge la scene var modulo
-        SceneManager.LoadScene((SceneManager.GetActiveScene().buildIndex + 1) % nb_scene);
+        //on recharge la scene actuelle
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public void Quit()

@@ -122,6 +122,8 @@ public class MenuPause : MonoBehaviour
 
     public void QuickLoad()
     {
+        if (!PlayerPrefs.HasKey("lvlName"))
+            return;
 
         int lvlId = PlayerPrefs.GetInt("lvlId");
         string lvlName = PlayerPrefs.GetString("lvlName");

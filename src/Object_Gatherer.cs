@@ -69,6 +69,8 @@ public class Object_Gatherer : MonoBehaviour
         if (ammoNumber > 0)
         {
             ammoNumber--;
+            if (pickups.Count > 0)
+                pickups.RemoveAt(pickups.Count - 1);
             ammoCountLabel.text = "Ammo : " + ammoNumber.ToString();
 
             throwForce = Mathf.Clamp(throwForce, 0f, 3f);

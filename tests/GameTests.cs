@@ -104,6 +104,10 @@ public class GameTests
         Program.Play("90 Vertical=1");
         Program.Play("30");
         Near(new Vector3(0f, 0f, -1f), Player.up);
+        Program.Play("Retry");
+        Program.Play("100 Vertical=1, Horizontal=-1"); // sans tourner
+        Program.Play("60");
+        Near(new Vector3(0f, 0f, -1f), Player.up);
     }
 
     [Fact]
@@ -155,6 +159,8 @@ public class GameTests
     [Fact]
     public void J7_QuickLoadPutsBackThePlayerAndTheLevel()
     {
+        Program.Play("Quick Load"); // rien de sauve
+        Near(new Vector3(0f, 1f, 0f), Player.position);
         Program.Play("60 Vertical=1");
         Program.Play("Mouse X=1");
         Program.Play("Quick Save");
@@ -202,6 +208,12 @@ public class GameTests
         Assert.Equal(ammo - 1, Object_Gatherer.ammoNumber);
         Assert.True(Find("Item1").activeSelf);
         Assert.Contains("This round : 1", Hud("DieCount"));
+        Object_Gatherer.ammoNumber = 0;
+        Program.Play("50 Vertical=1");
+        Program.Play("2 Fire1");
+        Program.Play("1");
+        Program.Play("Retry");
+        Assert.Equal(0, Object_Gatherer.ammoNumber); // l'objet lance n'est pas repris deux fois
     }
 
     [Fact]
