@@ -438,7 +438,7 @@ public class ChanginRigidBody : MonoBehaviour
     private bool IsGrounded()
     {
         RaycastHit raycastHit;
-        Vector3 direction = Quaternion.Euler(new Vector3(transform.eulerAngles.x,transform.eulerAngles.y,transform.eulerAngles.z)) * (relativeUp * -2); //En fonction de la gravité avec la direction en fonction du transform.rotation
+        Vector3 direction = Quaternion.Euler(transform.eulerAngles) * (relativeUp * -2); //En fonction de la gravité avec la direction en fonction du transform.rotation
         Debug.DrawLine(transform.position, transform.position + direction,Color.red,1f); //Dessine le vecteur direction;
         if(!isGrounded)
         {

@@ -23,13 +23,6 @@ public class GravityChanger : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Quaternion Vert_x = Quaternion.Euler(new Vector3(90f, 0, 0));
-        Quaternion Vert_xneg = Quaternion.Euler(new Vector3(-90f, 0, 0));
-        Quaternion Vert_y = Quaternion.Euler(new Vector3(0, 90f, 0));
-        Quaternion Vert_yneg = Quaternion.Euler(new Vector3(0, -90f, 0));
-        Quaternion Vert_z = Quaternion.Euler(new Vector3(0, 0, 90f));
-        Quaternion Vert_zneg = Quaternion.Euler(new Vector3(0, 0, -90f));
-
         rotation1Vers2 = Quaternion.Euler(m_Angle_12);
         rotation2Vers1 = Quaternion.Euler(m_Angle_21);
     }

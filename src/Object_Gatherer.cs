@@ -78,10 +78,10 @@ public class Object_Gatherer : MonoBehaviour
 
 
             GameObject iBullet = Instantiate(bullet, Camera.main.transform.position + Camera.main.transform.rotation * Vector3.forward,
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
             iBullet.GetComponent<Rigidbody>().velocity = Camera.main.transform.rotation * Vector3.forward * throwForce * 20;
-            iBullet.GetComponent<ConstantForce>().force = this.GetComponent<Transform>().rotation * iBullet.GetComponent<ConstantForce>().force;
+            iBullet.GetComponent<ConstantForce>().force = transform.rotation * iBullet.GetComponent<ConstantForce>().force;
         }
     }
 }
