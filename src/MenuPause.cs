@@ -77,11 +77,11 @@ public class MenuPause : MonoBehaviour
         PlayerPrefs.SetFloat("velocityY", player.velocity.y);
         PlayerPrefs.SetFloat("velocityZ", player.velocity.z);
 
-        List<Restart_Position> resStart_Positions = Restart_Position.GetList();
+        List<Restart_Position> restartPositions = Restart_Position.GetList();
 
-        Debug.Log("Save " + resStart_Positions.ToString());
+        Debug.Log("Save " + restartPositions.ToString());
 
-        foreach (Restart_Position elem in resStart_Positions)
+        foreach (Restart_Position elem in restartPositions)
         {
             Debug.Log(elem.ToString());
             Debug.Log(elem.transform.position + "Pos");
@@ -100,18 +100,18 @@ public class MenuPause : MonoBehaviour
 
 
             
-            Rigidbody child_rb = elem.GetComponent<Rigidbody>();
+            Rigidbody elem_rb = elem.GetComponent<Rigidbody>();
             
 
-            if (child_rb != null) //velocity
+            if (elem_rb != null) //velocity
             {
                 //velocity
-                Debug.Log(child_rb.velocity + "Vel");
+                Debug.Log(elem_rb.velocity + "Vel");
                 
 
-                PlayerPrefs.SetFloat("VelX" + elem.ToString(), child_rb.velocity.x);
-                PlayerPrefs.SetFloat("VelY" + elem.ToString(), child_rb.velocity.y);
-                PlayerPrefs.SetFloat("VelZ" + elem.ToString(), child_rb.velocity.z);
+                PlayerPrefs.SetFloat("VelX" + elem.ToString(), elem_rb.velocity.x);
+                PlayerPrefs.SetFloat("VelY" + elem.ToString(), elem_rb.velocity.y);
+                PlayerPrefs.SetFloat("VelZ" + elem.ToString(), elem_rb.velocity.z);
             }
 
             //active
@@ -155,27 +155,27 @@ public class MenuPause : MonoBehaviour
         player.transform.position = new Vector3(posX, posY, posZ);
 
 
-        List<Restart_Position> resStart_Positions = Restart_Position.GetList();
-        Rigidbody child_rb;
+        List<Restart_Position> restartPositions = Restart_Position.GetList();
+        Rigidbody elem_rb;
         Vector3 tempVelocity = new Vector3();
 
-        Debug.Log("Load " + resStart_Positions.ToString());
+        Debug.Log("Load " + restartPositions.ToString());
 
-        foreach (Restart_Position elem in resStart_Positions)
+        foreach (Restart_Position elem in restartPositions)
         {
             Debug.Log(elem.ToString() + "---------------");
 
 
-            child_rb = elem.GetComponent<Rigidbody>();
+            elem_rb = elem.GetComponent<Rigidbody>();
 
-            if (PlayerPrefs.HasKey("VelX" + elem.ToString()) && child_rb != null) //velocity
+            if (PlayerPrefs.HasKey("VelX" + elem.ToString()) && elem_rb != null) //velocity
             {
                 tempVelocity.Set(PlayerPrefs.GetFloat("VelX" + elem.ToString()), 
                     PlayerPrefs.GetFloat("VelY" + elem.ToString()), 
                     PlayerPrefs.GetFloat("VelZ" + elem.ToString()));
 
 
-                Debug.Log(child_rb.velocity + "Vel");
+                Debug.Log(elem_rb.velocity + "Vel");
                 Debug.Log("New Vel" + tempVelocity);
 
                 if (Vector3.Distance(tempVelocity, Vector3.zero) > 0.01f)
@@ -189,9 +189,9 @@ public class MenuPause : MonoBehaviour
                 }
 
 
-                Debug.Log(child_rb.velocity + "Vel");
-                child_rb.velocity = tempVelocity;
-                Debug.Log(child_rb.velocity + "ReVel");
+                Debug.Log(elem_rb.velocity + "Vel");
+                elem_rb.velocity = tempVelocity;
+                Debug.Log(elem_rb.velocity + "ReVel");
             }
 
 

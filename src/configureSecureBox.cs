@@ -17,19 +17,19 @@ public class configureSecureBox : MonoBehaviour
     
         if (m_IsTeleporting)
         {
-            foreach (Teleport ineTp in borders)
+            foreach (Teleport border in borders)
             {
-                ineTp.m_ApparitionPoint = m_ApparitionPoint;
-                ineTp.m_IsTeleporting = m_IsTeleporting;
+                border.m_ApparitionPoint = m_ApparitionPoint;
+                border.m_IsTeleporting = m_IsTeleporting;
             }
         }
 
         
         if (m_IsStoping)
         {
-            foreach (Teleport ineTp in borders)
+            foreach (Teleport border in borders)
             {
-                ineTp.gameObject.GetComponent<Stoper>().m_IsStoping = m_IsStoping;
+                border.gameObject.GetComponent<Stoper>().m_IsStoping = m_IsStoping;
             }
         }
 
@@ -39,10 +39,10 @@ public class configureSecureBox : MonoBehaviour
 
         if (m_IsForcingToStand)
         {
-            foreach (Teleport ineTp in borders)
+            foreach (Teleport border in borders)
             {
-                ineTp.gameObject.GetComponent<Stander>().m_IsForcingToStand = m_IsForcingToStand;
-                ineTp.gameObject.GetComponent<Stander>().m_NewOrientation = m_NewOrientation;
+                border.gameObject.GetComponent<Stander>().m_IsForcingToStand = m_IsForcingToStand;
+                border.gameObject.GetComponent<Stander>().m_NewOrientation = m_NewOrientation;
 
             }
         }
